@@ -26,7 +26,8 @@ namespace niconico.android
 		internal static void Send(string method, object payload = null) =>
 			Host.SendMessage("NicoNico", method, payload == null ? "" : payload as string ?? JsonSerializer.Serialize(payload));
 
-		internal bool Capturing => recording || publisher != null && publisher.publishing;
+		bool Publishing => publisher != null && publisher.publishing;
+		internal bool Capturing => recording || Publishing;
 
 		void ShowView() { Send("NicoNicoWillShowView"); viewVisible = true; Send("NicoNicoDidShowView"); }
 		void HideView() { Send("NicoNicoWillHideView"); viewVisible = false; Send("NicoNicoDidHideView"); }
@@ -117,7 +118,7 @@ namespace niconico.android
 
 		public bool showPublishMenu()
 		{
-			if (publisher == null || !publisher.publishing) return false;
+			if (!Publishing) return false;
 			Send("NicoNicoWillShowChildView");
 			childViewVisible = true;
 			Send("NicoNicoDidShowChildView");
