@@ -711,29 +711,23 @@ public class NicoNico: MonoBehaviour
 	
 	private void NicoNicoDidStartPublishing()
 	{
-		if(StartedPublishing != null) {
-			StartedPublishing();
-			ActivateAudio(true);
-			ActivateVideo(true);
-		}
+		if(StartedPublishing != null) StartedPublishing();
+		ActivateAudio(true);
+		ActivateVideo(true);
 	}
 	
 	private void NicoNicoDidFinishPublishing()
 	{
 		implementation.FinishPublishing();
-		if(StoppedPublishing != null) {
-			StoppedPublishing();
-			ActivateAudio(false);
-			ActivateVideo(false);
-		}
+		if(StoppedPublishing != null) StoppedPublishing();
+		ActivateAudio(false);
+		ActivateVideo(false);
 	}
 
 	private void NicoNicoDidPausePublishing()
 	{
-		if(PausedPublishing != null) {
-			PausedPublishing();
-			ActivateAudio(false);
-		}
+		if(PausedPublishing != null) PausedPublishing();
+		ActivateAudio(false);
 	}
 
 	private void NicoNicoDidBeginWaitingForPublishing()

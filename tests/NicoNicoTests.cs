@@ -225,6 +225,24 @@ public class NicoNicoTests : IDisposable
 	}
 
 	[Fact]
+	public void PublishingFeedsFramesWithNoStartedHandler()
+	{
+		Host.Quit();
+		var gameObject = new GameObject("NicoNico");
+		gameObject.SetActive(false);
+		var bare = gameObject.AddComponent<NicoNico>();
+		bare.clientId = "client";
+		bare.clientSecret = "secret";
+		gameObject.SetActive(true);
+		bare.UpdatePublishTimes += (elapsed, remaining) => log.Add($"UpdatePublishTimes {elapsed + remaining}");
+		Host.Frame();
+		bare.ShowPublishView("Night run", "live", new List<string> { "game", "live" });
+		bare.Publisher.StartPublishing();
+		Host.Frame();
+		Assert.Equal(new[] { "UpdatePublishTimes 1800" }, Take());
+	}
+
+	[Fact]
 	public void CommentsComeBackWithStatistics()
 	{
 		NicoNicoPublisher publisher = Publish();
