@@ -16,12 +16,7 @@ public class NicoNicoTests : IDisposable
 	NicoNicoTests(string clientId, string clientSecret)
 	{
 		Screen.SetResolution(1920, 1080, true);
-		var gameObject = new GameObject("NicoNico");
-		gameObject.SetActive(false);
-		nico = gameObject.AddComponent<NicoNico>();
-		nico.clientId = clientId;
-		nico.clientSecret = clientSecret;
-		gameObject.SetActive(true);
+		nico = BringUp(clientId, clientSecret);
 		nico.FailedError += (domain, code, description, reason) => log.Add($"FailedError {domain} {code} {reason}");
 		nico.WillOpenView += () => log.Add("WillOpenView");
 		nico.ClosedView += () => log.Add("ClosedView");
@@ -52,6 +47,18 @@ public class NicoNicoTests : IDisposable
 	}
 
 	public void Dispose() => Host.Quit();
+
+	// as a scene does: the keys are set before Awake
+	static NicoNico BringUp(string clientId, string clientSecret)
+	{
+		var gameObject = new GameObject("NicoNico");
+		gameObject.SetActive(false);
+		var nico = gameObject.AddComponent<NicoNico>();
+		nico.clientId = clientId;
+		nico.clientSecret = clientSecret;
+		gameObject.SetActive(true);
+		return nico;
+	}
 
 	List<string> Take()
 	{
@@ -228,12 +235,7 @@ public class NicoNicoTests : IDisposable
 	public void PublishingFeedsFramesWithNoStartedHandler()
 	{
 		Host.Quit();
-		var gameObject = new GameObject("NicoNico");
-		gameObject.SetActive(false);
-		var bare = gameObject.AddComponent<NicoNico>();
-		bare.clientId = "client";
-		bare.clientSecret = "secret";
-		gameObject.SetActive(true);
+		var bare = BringUp("client", "secret");
 		bare.UpdatePublishTimes += (elapsed, remaining) => log.Add($"UpdatePublishTimes {elapsed + remaining}");
 		Host.Frame();
 		bare.ShowPublishView("Night run", "live", new List<string> { "game", "live" });
